@@ -15,6 +15,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
+using DevExpress.XtraTab.Registrator;
 
 #endregion
 
@@ -29,6 +30,14 @@ namespace Melnotro.Controls
         /// </summary>
         public static readonly Pen DefaultBorderPen = new Pen(new SolidBrush(DefaultBorderColor), 1.0f);
         public static string SkinName { get; private set; }
+
+        /// <summary>
+        /// Registers the "Melnotro" tab view once, so the PaintStyleName set in ApplyDefaultStyle resolves.
+        /// </summary>
+        static Style()
+        {
+            PaintStyleCollection.DefaultPaintStyles.Add(new TabControl.MelnotroTabControlRegistrator());
+        }
 
         /// <summary>
         /// Default setup without a skin: the Windows XP theme is used and form skinning is turned

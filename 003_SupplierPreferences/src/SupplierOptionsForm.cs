@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DXP = Melnotro.DXP;
 
 namespace SupplierPreferences
 {
@@ -61,6 +62,7 @@ namespace SupplierPreferences
 
         protected virtual void SetReadOnly(bool argReadOnly)
         {
+            SetReadOnlyImpl(argReadOnly);
         }
 
         // Methods
@@ -95,7 +97,7 @@ namespace SupplierPreferences
             this.lblText.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(240)))), ((int)(((byte)(242)))), ((int)(((byte)(245)))));
             this.lblText.Dock = System.Windows.Forms.DockStyle.Fill;
             this.lblText.Font = new System.Drawing.Font("Segoe UI", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblText.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
+            this.lblText.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
             this.lblText.Location = new System.Drawing.Point(0, 0);
             this.lblText.Margin = new System.Windows.Forms.Padding(6, 0, 3, 0);
             this.lblText.Name = "lblText";

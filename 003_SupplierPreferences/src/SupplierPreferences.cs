@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using DXP;
+using Melnotro.DXP;
 using IniParser;
 using IniParser.Model;
 using IniParser.Parser;

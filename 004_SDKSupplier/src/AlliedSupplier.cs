@@ -40,7 +40,7 @@ namespace SDKSupplier
         //Use this method to offer an options tab in the preference dialog
         protected override DXP.IOptionsPage GetOptionsPageImpl()
         {
-            return null;
+            return new AlliedSupplierOptionsForm(preferences, client);
         }
 
         /// <summary>

@@ -14,8 +14,14 @@ namespace Examples
             {
                 case "proxy":
                     return ProxyExample.Run(args);
+                case "controls":
+                    return ControlsExample.Run(args);
+                case "supplier":
+                    return SupplierExample.Run(args);
+                case "supplier-options":
+                    return SupplierOptionsExample.Run(args);
                 default:
-                    Console.Error.WriteLine("usage: Examples.exe proxy URL [USER PASSWORD]");
+                    Console.Error.WriteLine("usage: Examples.exe proxy URL [USER PASSWORD] | supplier TERM | supplier-options | controls");
                     return 2;
             }
         }

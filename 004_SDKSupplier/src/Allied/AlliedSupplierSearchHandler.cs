@@ -181,6 +181,7 @@ namespace SDKSupplier.Allied
                 throw new Exception(string.Format("{0}\r\n{1}", httpResponse.StatusDescription, resultString));
             }
 
+            httpResponse.Close();
             return resultString;
         }
 

@@ -125,7 +125,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>
-    /// A label that paints its text with its appearance's font and colour.
+    /// A label that paints its text with its appearance's font and colour, sized to fit it.
     /// </summary>
     public class LabelControl : Control
     {
@@ -134,9 +134,15 @@ namespace DevExpress.XtraEditors
             Appearance = new DevExpress.Utils.AppearanceObject();
             SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.ResizeRedraw, true);
             BackColor = Color.Transparent;
+            AutoSize = true;
         }
 
         public DevExpress.Utils.AppearanceObject Appearance { get; private set; }
+
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            return TextRenderer.MeasureText(Text, Appearance.GetFont(Font));
+        }
 
         protected override void OnTextChanged(EventArgs e)
         {
