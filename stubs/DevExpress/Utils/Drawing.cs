@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.Utils.Drawing (DevExpress WinForms is not to be had here): the info that says where
 // and in what state an element is drawn, and the plain painters for column headers and their sort glyphs.
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -42,6 +43,30 @@ namespace DevExpress.Utils.Drawing
         }
 
         public abstract void DrawObject(ObjectInfoArgs e);
+    }
+
+    /// <summary>
+    /// What a handler is given to draw; DefaultDraw draws the control's own look.
+    /// </summary>
+    public class CustomDrawEventArgs : EventArgs
+    {
+        private readonly Action defaultDraw;
+
+        public CustomDrawEventArgs(Graphics graphics, Rectangle bounds, Action defaultDraw)
+        {
+            Graphics = graphics;
+            Bounds = bounds;
+            this.defaultDraw = defaultDraw;
+        }
+
+        public Graphics Graphics { get; private set; }
+        public Rectangle Bounds { get; private set; }
+        public bool Handled { get; set; }
+
+        public void DefaultDraw()
+        {
+            defaultDraw();
+        }
     }
 
     public class SortedShapeObjectInfoArgs : ObjectInfoArgs

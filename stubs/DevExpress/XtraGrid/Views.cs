@@ -97,34 +97,19 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void ColumnHeaderCustomDrawEventHandler(object sender, ColumnHeaderCustomDrawEventArgs e);
 
-    public class ColumnHeaderCustomDrawEventArgs : EventArgs
+    public class ColumnHeaderCustomDrawEventArgs : CustomDrawEventArgs
     {
-        private readonly Action defaultDraw;
-
         public ColumnHeaderCustomDrawEventArgs(Graphics graphics, GridColumnInfoArgs info, Action defaultDraw)
+            : base(graphics, info.Bounds, defaultDraw)
         {
-            Graphics = graphics;
             Info = info;
-            this.defaultDraw = defaultDraw;
         }
 
-        public Graphics Graphics { get; private set; }
         public GridColumnInfoArgs Info { get; private set; }
-        public bool Handled { get; set; }
 
         public GridColumn Column
         {
             get { return Info.Column; }
-        }
-
-        public Rectangle Bounds
-        {
-            get { return Info.Bounds; }
-        }
-
-        public void DefaultDraw()
-        {
-            defaultDraw();
         }
     }
 

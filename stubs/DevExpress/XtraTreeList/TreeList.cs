@@ -104,30 +104,6 @@ namespace DevExpress.XtraTreeList
         public HitInfoType HitInfoType { get; set; }
     }
 
-    /// <summary>
-    /// What a handler is given to draw; DefaultDraw draws the tree's own look.
-    /// </summary>
-    public class CustomDrawEventArgs : EventArgs
-    {
-        private readonly Action defaultDraw;
-
-        public CustomDrawEventArgs(Graphics graphics, Rectangle bounds, Action defaultDraw)
-        {
-            Graphics = graphics;
-            Bounds = bounds;
-            this.defaultDraw = defaultDraw;
-        }
-
-        public Graphics Graphics { get; private set; }
-        public Rectangle Bounds { get; private set; }
-        public bool Handled { get; set; }
-
-        public void DefaultDraw()
-        {
-            defaultDraw();
-        }
-    }
-
     public class CustomDrawColumnHeaderEventArgs : CustomDrawEventArgs
     {
         public CustomDrawColumnHeaderEventArgs(Graphics graphics, Rectangle bounds, TreeListColumn column, Rectangle sortShapeRect, Action defaultDraw)
