@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Melnotro.DXP;
 using Melnotro.SCH;
 using SDKSupplier;
-using SDKSupplier.Allied;
 
 namespace Examples
 {
@@ -15,7 +14,7 @@ namespace Examples
     /// </summary>
     public static class SupplierExample
     {
-        private const string OptionsState = "[Allied]\nUserName=demo\nPassword=secret\n";
+        internal const string OptionsState = "[Allied]\nUserName=demo\nPassword=secret\n";
 
         public static int Run(string[] args)
         {
@@ -63,26 +62,30 @@ namespace Examples
     }
 
     /// <summary>
-    /// Opens the Allied options page in a window, with preferences loaded from an options state;
-    /// when it closes, prints whether it was modified and the user name the preferences then hold.
+    /// Does what the host does with the plug-in's options page: creates the supplier, hands it the
+    /// options state and shows the page it gives; when it closes, prints whether it was modified,
+    /// takes its state, and prints the user name that a page taken anew from the supplier shows.
     /// </summary>
     public static class SupplierOptionsExample
     {
         public static int Run(string[] args)
         {
-            var client = new Client();
-            var preferences = new AlliedPreferences(client);
-            preferences.LoadFromString("[Allied]\nUserName=demo\nPassword=secret\n");
-            var page = new AlliedSupplierOptionsForm(preferences, client);
+            var supplier = (Supplier)new SupplierEntry().CreateSupplier(new Client());
+            supplier.SetState_Options(SupplierExample.OptionsState);
+            var page = supplier.GetOptionsPage();
+            var form = (Form)page;
             var modified = false;
-            page.FormClosing += (sender, e) =>
+            form.FormClosing += (sender, e) =>
             {
                 modified = page.GetModified();
                 page.GetStateControls();
             };
-            Application.Run(page);
+            Application.Run(form);
             Console.WriteLine("modified: " + modified);
-            Console.WriteLine("user name: " + preferences.UserName);
+            using (var again = (Form)supplier.GetOptionsPage())
+            {
+                Console.WriteLine("user name: " + again.Controls.Find("textBoxUserName", true)[0].Text);
+            }
             return 0;
         }
     }
