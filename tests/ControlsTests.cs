@@ -138,6 +138,7 @@ namespace Tests
             Assert.False(SkinManager.AllowFormSkins);
             Style.Init("Melnotro Skin");
             Assert.Equal("Melnotro Skin", UserLookAndFeel.Default.SkinName);
+            Assert.False(UserLookAndFeel.Default.UseWindowsXPTheme);
             Assert.Contains(typeof(Style).Assembly, SkinManager.Default.RegisteredAssemblies);
         }
 
@@ -240,7 +241,7 @@ namespace Tests
         /// <summary>
         /// Runs CustomSettings, working its dialog with act once the dialog shows.
         /// </summary>
-        private bool Customize(CollectionBase columns, Action<DialogColumnSettings, CheckedListBox> act)
+        private bool Customize(CollectionBase columns, Action<DialogColumnSettings, CheckedListBox> act, string key = null)
         {
             EventHandler idle = null;
             idle = (sender, e) =>
@@ -252,7 +253,7 @@ namespace Tests
                 act(dialog, dialog.Controls.OfType<CheckedListBox>().Single());
             };
             Application.Idle += idle;
-            return ColumnSettings.CustomSettings(columns, Key);
+            return ColumnSettings.CustomSettings(columns, key ?? Key);
         }
 
         private static void Click(Form dialog, string text)
@@ -284,6 +285,15 @@ namespace Tests
             Assert.Equal((new Rectangle(120, 100, 350, 300), "C,A,B"), (opened, captions));
             Assert.Equal("1,0,-1", Indexes(columns));
             Assert.Equal(new object[] { 110, 130, 310, 360 }, new[] { "Top", "Left", "Height", "Width" }.Select(n => Registry.GetValue(Key, n, null)));
+
+            // Without a key the bounds are neither read nor stored, and OK still applies the order.
+            Assert.True(Customize(columns, (dialog, list) =>
+            {
+                list.SelectedIndex = 1;
+                Click(dialog, "Up");
+                Click(dialog, "OK");
+            }, string.Empty));
+            Assert.Equal("0,1,-1", Indexes(columns));
         }
 
         [Fact]

@@ -152,6 +152,10 @@ namespace Tests
             Assert.Equal(7, tree.TopVisibleNodeIndex);
             tree.TopVisibleNodeIndex = 12;
             Assert.Equal(12, bar.Value);
+            for (int i = 30; i < 60; i++)
+                tree.AppendNode(new object[] { i }, null);
+            tree.TopVisibleNodeIndex = 40;
+            Assert.Equal((40, 59), (bar.Value, bar.Maximum));
 
             control.ClearNodes();
             tree.AppendNode(new object[] { 1 }, null);

@@ -62,8 +62,9 @@ namespace Melnotro.Controls
         }
         protected override void OnPaint(PaintEventArgs e)
         {
-            // These caches are built on the first paint from the Font and BackColor current at
-            // that moment. Later changes to those properties do not update them.
+            // The font cache is built on the first paint from the Font current at that moment, so
+            // a later Font change does not update it; the brush is built again when BackColor
+            // changes.
             if (fontCache == null)
             {
                 fontCache = new Font(Font.FontFamily, Font.Size, FontStyle.Bold);
@@ -72,8 +73,9 @@ namespace Melnotro.Controls
             {
                 penCache = new Pen(lineColor, LineThickness);
             }
-            if (brushCache == null)
+            if (brushCache == null || ((SolidBrush)brushCache).Color != BackColor)
             {
+                brushCache?.Dispose();
                 brushCache = new SolidBrush(BackColor);
             }
 

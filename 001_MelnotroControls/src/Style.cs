@@ -57,7 +57,7 @@ namespace Melnotro.Controls
         {
             SkinName = skinName;
             UserLookAndFeel.Default.SkinName = skinName;
-            UserLookAndFeel.Default.UseWindowsXPTheme = true;
+            UserLookAndFeel.Default.UseWindowsXPTheme = false;
             var asm = typeof (MelnotroSkins).Assembly;
             SkinManager.Default.RegisterAssembly(asm);
         }

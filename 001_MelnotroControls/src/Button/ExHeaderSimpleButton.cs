@@ -115,7 +115,7 @@ namespace Melnotro.Controls.Button
 			UpdateAppearance();
 			// Border lines and corner arcs use separate pens so the corners can be drawn a little
 			// darker than the straight edges.
-			using (var penLine = new Pen(new SolidBrush(targetBorderLineColor), 1))
+			using (var penLine = new Pen(targetBorderLineColor, 1))
 			{
 				using (var penArc = new Pen(targetBorderArcColor, 1))
 				{

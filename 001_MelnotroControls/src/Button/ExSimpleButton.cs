@@ -74,8 +74,6 @@ namespace Melnotro.Controls.Button
 		{
 			InitializeComponent();
 
-			// Only this constructor sets DisabledColor; with the container constructor it stays
-			// the default Color value.
 			DisabledColor = ColorTranslator.FromHtml("#A0A0A0");
 		}
 
@@ -86,6 +84,8 @@ namespace Melnotro.Controls.Button
 			container.Add(this);
 
 			InitializeComponent();
+
+			DisabledColor = ColorTranslator.FromHtml("#A0A0A0");
 		}
 
 		#endregion

@@ -145,8 +145,8 @@ namespace Melnotro.Controls.ColumnSettings
 						tmp.VisibleIndex = item.VisibleIndex;
 					}
 
-					// The dialog bounds are written to the registry under the same names they are
-					// read back with on the next call.
+					// With a key name, the dialog bounds are written to the registry under the same
+					// names they are read back with on the next call.
 					if (resDict == null)
 						resDict = new Dictionary<string, int>();
 					resDict.Clear();
@@ -155,13 +155,15 @@ namespace Melnotro.Controls.ColumnSettings
 					resDict.Add(CHeight, dlg.Height);
 					resDict.Add(CWidth, dlg.Width);
 
-					foreach (var kv in resDict)
-					{
-						Registry.SetValue(argRegKeyName, kv.Key, kv.Value);
-					}
+					if (!string.IsNullOrEmpty(argRegKeyName))
+						foreach (var kv in resDict)
+						{
+							Registry.SetValue(argRegKeyName, kv.Key, kv.Value);
+						}
 				}
 			}
 
+			dlg.Dispose();
 			return res;
 		}
 	}

@@ -196,7 +196,7 @@ namespace Melnotro.Controls.GridView
                 x = x - width;
 
             if (this.dpiScaleIndex > 1)
-                g.FillRectangle(brushArrow, new Rectangle(r.X, r.Y, width, height));
+                g.FillRectangle(brushArrow, new Rectangle(x, r.Y, width, height));
 
             // This fill covers the default glyph that DefaultDraw painted.
             g.FillRectangle(brushArrow, r);

@@ -190,7 +190,7 @@ namespace Melnotro.Controls.Tree
                 // so the default sort glyph does not show through.
                 if (dpiScaleIndex > 1f)
                 {
-                    g.FillRectangle(brush, new Rectangle(r.X, r.Y, width, height));
+                    g.FillRectangle(brush, new Rectangle(x, r.Y, width, height));
                 }
                 g.FillRectangle(brush, r);
             }
@@ -453,7 +453,8 @@ namespace Melnotro.Controls.Tree
                 // DpiX over the 96 dpi baseline gives the scale, e.g. 144 dpi gives 1.5. It is
                 // computed once and cached, so a later DPI change is not picked up until the
                 // control is recreated.
-                dpiScaleIndex = (CreateGraphics().DpiX / 96.0f);
+                using (var graphics = CreateGraphics())
+                    dpiScaleIndex = (graphics.DpiX / 96.0f);
             }
             return dpiScaleIndex;
         }

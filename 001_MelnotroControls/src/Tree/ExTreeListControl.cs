@@ -366,10 +366,12 @@ namespace Melnotro.Controls.Tree
         }
 
         /// <summary>
-        /// Keeps the bar in step when the tree changes its top row by itself.
+        /// Keeps the bar in step when the tree changes its top row by itself; the range is brought
+        /// up to date first, as nodes may have been added since the last paint.
         /// </summary>
         private void TreeListTopVisibleNodeIndexChanged(object sender, EventArgs e)
         {
+            RefreshScroll();
             vScrollBar.Value = exTreeList.TopVisibleNodeIndex;
         }
 
