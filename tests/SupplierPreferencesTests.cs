@@ -28,10 +28,10 @@ namespace Tests
         }
 
         [Fact]
-        public void UnsupportedTypeIsIgnoredOnWriteAndGivesTheDefaultOnRead()
+        public void UnsupportedTypeFailsOnWriteAndGivesTheDefaultOnRead()
         {
             var day = new DateTime(2020, 1, 2);
-            preferences.SetProperty("Day", day);
+            Assert.Throws<Exception>(() => preferences.SetProperty("Day", day));
 
             Assert.Equal("-", preferences.GetProperty("Day", "-"));
             preferences.SetProperty("Name", "ann");
@@ -50,6 +50,8 @@ namespace Tests
             Assert.True(preferences.GetPropertyFromIni(ini, null, "Flag", false));
             Assert.Equal("-", preferences.GetPropertyFromIni(ini, null, "Password", "-"));
             Assert.Equal("-", preferences.GetPropertyFromIni(ini, "None", "UserName", "-"));
+            Assert.False(preferences.GetPropertyFromIni("[Allied]\nFlag=false\n", null, "Flag", true));
+            Assert.Equal(0, preferences.GetPropertyFromIni("[Allied]\nCount=0\n", null, "Count", 5));
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace SupplierPreferences
             }
             catch (Exception)
             {
-                // Ignore
+                throw;
             }
         }
 
@@ -138,6 +138,7 @@ namespace SupplierPreferences
                 if (method != null)
                 {
                     method(GetSupplierName(), out string sourceOptions);
+                    FreeLibrary(ptrLibrary);
                     return sourceOptions;
                 }
             }
@@ -194,7 +195,7 @@ namespace SupplierPreferences
                 // Ignore
             }
 
-            return Equals(result, default(T)) ? defaultValue : result;
+            return result;
         }
         
         private T GetPropertyFromOptionsReader<T>(string sectionName, string supplierName, string propertyName, T defaultValue)
