@@ -92,8 +92,9 @@ namespace Tests
         {
             Assert.Null(handler.SearchByKeyword("zzz", 10, 0, null, null, null, 1));
             Assert.Null(handler.SearchBySupplierPartNumber("zzz", null, 2));
+            Assert.Null(handler.SearchByKeyword("NE555P#PBF", 10, 0, null, null, null, 3));
 
-            Assert.Equal(new[] { "1 NoSearchResult ", "2 SearchPartNotFound Allied,zzz" }, reports);
+            Assert.Equal(new[] { "1 NoSearchResult ", "2 SearchPartNotFound Allied,zzz", "3 NoSearchResult " }, reports);
         }
 
         [Fact]
@@ -127,6 +128,7 @@ namespace Tests
         public void SearchUrlIsTheProductPage()
         {
             Assert.Equal("http://www.alliedelec.com/search/productdetail.aspx?SKU=70012001", supplier.GetSearchUrl("70012001"));
+            Assert.Equal("http://www.alliedelec.com/search/productdetail.aspx?SKU=NE555P%23PBF%26x", supplier.GetSearchUrl("NE555P#PBF&x"));
         }
 
         [Fact]

@@ -29,11 +29,11 @@ namespace SDKSupplier
         }
 
         /// <summary>
-        /// The part number is inserted into the query string as given, with no URL encoding.
+        /// The part number is inserted into the query string URL-encoded.
         /// </summary>
         protected override string DoGetSearchUrl(string argPartNumber)
         {
-            var url = string.Format("http://www.alliedelec.com/search/productdetail.aspx?SKU={0}", argPartNumber);
+            var url = string.Format("http://www.alliedelec.com/search/productdetail.aspx?SKU={0}", System.Uri.EscapeDataString(argPartNumber));
             return url;
         }
 

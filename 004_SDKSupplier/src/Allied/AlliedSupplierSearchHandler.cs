@@ -17,8 +17,7 @@ namespace SDKSupplier.Allied
     public class AlliedSupplierSearchHandler : SCH.SupplierSearchHandler
     {
         /// <summary>
-        /// The first placeholder takes the partner id and the second the search term, which is
-        /// inserted without URL encoding.
+        /// The first placeholder takes the partner id and the second the URL-encoded search term.
         /// </summary>
         private const string AlliedUrl = @"http://www.alliedelec.com/ws/{0}/globalfind.ashx?term={1}";
         private const string AlliedPartnerId = "00000000-0000-0000-0000-000000000000";
@@ -155,7 +154,7 @@ namespace SDKSupplier.Allied
         public string GetServerResponce(string keywords)
         {
 
-            var httpRequest = (HttpWebRequest)WebRequest.Create(string.Format(AlliedUrl, AlliedPartnerId, keywords));
+            var httpRequest = (HttpWebRequest)WebRequest.Create(string.Format(AlliedUrl, AlliedPartnerId, Uri.EscapeDataString(keywords)));
             httpRequest.Method = "POST";
             httpRequest.UserAgent = "Melnotro Designer";
             httpRequest.ContentType = "application/x-www-form-urlencoded";
@@ -172,7 +171,8 @@ namespace SDKSupplier.Allied
             string resultString = string.Empty;
             if (stream2 != null)
             {
-                resultString = new StreamReader(stream2).ReadToEnd();
+                using (var reader = new StreamReader(stream2))
+                    resultString = reader.ReadToEnd();
             }
 
             // The body is read before the status check so the error message can include it.
