@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using NativeCredential = CredentialManagement.Credential; // see credential-management
+using NativeCredential = CredentialManagement.Credential;
 
 namespace ProxyConfiguration
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using CredentialManagement;
-using NativeCredential = CredentialManagement.Credential; // see credential-management
+using NativeCredential = CredentialManagement.Credential;
 
 namespace ProxyConfiguration
 {
