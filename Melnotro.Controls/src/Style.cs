@@ -58,8 +58,7 @@ namespace Melnotro.Controls
             SkinName = skinName;
             UserLookAndFeel.Default.SkinName = skinName;
             UserLookAndFeel.Default.UseWindowsXPTheme = false;
-            var asm = typeof (MelnotroSkins).Assembly;
-            SkinManager.Default.RegisterAssembly(asm);
+            SkinManager.Default.RegisterAssembly(typeof(MelnotroSkins).Assembly);
         }
 
         private static IDictionary GetCustomProperties(object o)

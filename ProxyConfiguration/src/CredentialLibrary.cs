@@ -17,8 +17,7 @@ namespace ProxyConfiguration
                 Uri proxyUri = proxy.GetProxy(new Uri(targetUrl));
                 if (proxyUri != null)
                 {
-                    NativeCredential cred;
-                    cred = new NativeCredential() { Target = proxyUri.Authority };
+                    var cred = new NativeCredential() { Target = proxyUri.Authority };
                     // Targets are tried from most to least specific, so an entry saved with the
                     // port wins over one saved for the bare host name.
                     if (cred.Exists() && cred.Load())

@@ -33,8 +33,7 @@ namespace SDKSupplier
         /// </summary>
         protected override string DoGetSearchUrl(string argPartNumber)
         {
-            var url = string.Format("http://www.alliedelec.com/search/productdetail.aspx?SKU={0}", System.Uri.EscapeDataString(argPartNumber));
-            return url;
+            return string.Format("http://www.alliedelec.com/search/productdetail.aspx?SKU={0}", System.Uri.EscapeDataString(argPartNumber));
         }
 
         //Use this method to offer an options tab in the preference dialog

@@ -16,8 +16,7 @@ namespace SDKSupplier
     {
         public object CreateSupplier(DXP.IClient client)
         {
-            var supplier = new AlliedSupplier("Allied", client);
-            return supplier;
+            return new AlliedSupplier("Allied", client);
         }
     }
 }

@@ -51,10 +51,9 @@ namespace SupplierPreferences
         // Methods
         protected override void WndProc(ref Message m)
         {
-            var msgId = m.Msg;
-            if (msgId == (Int32)CMSUPPLIEROPTIONSPAGEMAKEREADONLY)
+            if (m.Msg == CMSUPPLIEROPTIONSPAGEMAKEREADONLY)
             {
-                SetReadOnly((ushort)(int)(IntPtr)m.WParam == 1);
+                SetReadOnly((ushort)(int)m.WParam == 1);
             }
 
             base.WndProc(ref m);

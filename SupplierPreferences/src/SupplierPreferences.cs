@@ -74,30 +74,22 @@ namespace SupplierPreferences
                 sectionName = $"{sectionName}\\{supplierName}";
             }
 
-            try
+            switch (Type.GetTypeCode(typeof(T)))
             {
-                var tmp = value;
-                switch (Type.GetTypeCode(typeof(T)))
-                {
-                    case TypeCode.Boolean:
-                        optionsWriter.WriteBoolean(sectionName, propertyName, Convert.ToBoolean(tmp));
-                        break;
-                    case TypeCode.String:
-                        optionsWriter.WriteString(sectionName, propertyName, Convert.ToString(tmp));
-                        break;
-                    case TypeCode.Int32:
-                        optionsWriter.WriteInteger(sectionName, propertyName, Convert.ToInt32(tmp));
-                        break;
-                    case TypeCode.Double:
-                        optionsWriter.WriteDouble(sectionName, propertyName, Convert.ToDouble(tmp));
-                        break;
-                    default:
-                        throw new Exception($"Type '{typeof(T).Name}' not supported");
-                }
-            }
-            catch (Exception)
-            {
-                throw;
+                case TypeCode.Boolean:
+                    optionsWriter.WriteBoolean(sectionName, propertyName, Convert.ToBoolean(value));
+                    break;
+                case TypeCode.String:
+                    optionsWriter.WriteString(sectionName, propertyName, Convert.ToString(value));
+                    break;
+                case TypeCode.Int32:
+                    optionsWriter.WriteInteger(sectionName, propertyName, Convert.ToInt32(value));
+                    break;
+                case TypeCode.Double:
+                    optionsWriter.WriteDouble(sectionName, propertyName, Convert.ToDouble(value));
+                    break;
+                default:
+                    throw new Exception($"Type '{typeof(T).Name}' not supported");
             }
         }
 
@@ -211,17 +203,16 @@ namespace SupplierPreferences
             
             try
             {
-                var tmp = defaultValue;
                 switch (Type.GetTypeCode(typeof(T)))
                 {
                     case TypeCode.Boolean:
-                        return (T)Convert.ChangeType(optionsReader.ReadBoolean(sectionName, propertyName, Convert.ToBoolean(tmp)), typeof(T));
+                        return (T)Convert.ChangeType(optionsReader.ReadBoolean(sectionName, propertyName, Convert.ToBoolean(defaultValue)), typeof(T));
                     case TypeCode.String:
-                        return (T)Convert.ChangeType(optionsReader.ReadString(sectionName, propertyName, Convert.ToString(tmp)), typeof(T));
+                        return (T)Convert.ChangeType(optionsReader.ReadString(sectionName, propertyName, Convert.ToString(defaultValue)), typeof(T));
                     case TypeCode.Int32:
-                        return (T)Convert.ChangeType(optionsReader.ReadInteger(sectionName, propertyName, Convert.ToInt32(tmp)), typeof(T));
+                        return (T)Convert.ChangeType(optionsReader.ReadInteger(sectionName, propertyName, Convert.ToInt32(defaultValue)), typeof(T));
                     case TypeCode.Double:
-                        return (T)Convert.ChangeType(optionsReader.ReadDouble(sectionName, propertyName, Convert.ToDouble(tmp)), typeof(T));
+                        return (T)Convert.ChangeType(optionsReader.ReadDouble(sectionName, propertyName, Convert.ToDouble(defaultValue)), typeof(T));
                     default:
                         throw new Exception($"Type '{typeof(T).Name}' not supported");
                 }

@@ -137,8 +137,7 @@ namespace Melnotro.Controls.Button
 		protected override ObjectState CalcButtonState(EditorButtonObjectInfoArgs buttonInfo, ObjectState state)
 		{
 			//Делает кнопку плоской и блёклой при наведении
-			state = ObjectState.Normal;
-			return state;
+			return ObjectState.Normal;
 		}
     }
 }

@@ -36,10 +36,9 @@ namespace Melnotro.Controls.ColumnSettings
 			if (!string.IsNullOrEmpty(regKeyName))
 			{
 				var list = new List<string> { CTop, CLeft, CHeight, CWidth };
-				object value = null;
 				foreach (var item in list)
 				{
-					value = Registry.GetValue(regKeyName, item, -1);
+					var value = Registry.GetValue(regKeyName, item, -1);
 					// The cast assumes the stored value is a DWORD; a value of another type throws
 					// here.
 					if (value != null && (int)value != -1)
@@ -90,10 +89,9 @@ namespace Melnotro.Controls.ColumnSettings
 			}
 
 			var list = new List<ColumnPresenter>(argColumnsCollection.Capacity);
-			ColumnPresenter column;
 			foreach (var colObj in argColumnsCollection)
 			{
-				column = new ColumnPresenter();
+				var column = new ColumnPresenter();
 				if (colObj is GridColumn)
 				{
 					var tmp = colObj as GridColumn;

@@ -55,8 +55,7 @@ namespace Melnotro.Controls.GridView
 
             UpdateStyle();
             
-            ColumnHeaderCustomDrawEventHandler handler = new ColumnHeaderCustomDrawEventHandler(this.HandleCustomDrawColumnHeader);
-            this.CustomDrawColumnHeader += handler;
+            this.CustomDrawColumnHeader += this.HandleCustomDrawColumnHeader;
             // The pens and brush are owned by this view and released when it is disposed.
             this.Disposed += this.HandleDisposed;
         }
@@ -158,7 +157,7 @@ namespace Melnotro.Controls.GridView
             // glyph, no arrow is drawn.
             DrawElementInfo info = e.Info.InnerElements.Cast<DrawElementInfo>().FirstOrDefault(item => item.ElementPainter is SortedShapeObjectPainter);
             if (info != null)
-                DrawArrow(e.Graphics, ((GraphicsInfoArgs)info.ElementInfo).Bounds, e.Column.SortOrder);
+                DrawArrow(e.Graphics, info.ElementInfo.Bounds, e.Column.SortOrder);
             e.Handled = true;
         }
 

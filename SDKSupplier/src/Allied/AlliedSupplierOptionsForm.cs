@@ -83,8 +83,7 @@ namespace SDKSupplier.Allied
         /// </summary>
         protected override bool GetModifiedImpl()
         {
-            var result = (!preferences.UserName.Equals(textBoxUserName.Text) || !preferences.Password.Equals(textBoxPassword.Text));
-            return result;
+            return !preferences.UserName.Equals(textBoxUserName.Text) || !preferences.Password.Equals(textBoxPassword.Text);
         }
 
 
