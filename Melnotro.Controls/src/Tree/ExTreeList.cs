@@ -74,8 +74,8 @@ namespace Melnotro.Controls.Tree
         {
             emptyActionFont = Font;
             emptyTextFont = Font;
-            emptyBrush = new SolidBrush(Color.White);
-            emptyTextBrush = new SolidBrush(Color.FromArgb(0x60, 0x60, 0x60));
+            emptyBrush = new SolidBrush(emptyColor);
+            emptyTextBrush = new SolidBrush(emptyTextColor);
             blueBrush = new SolidBrush(Color.Blue);
             nodeButtonBrush = new SolidBrush(Color.FromArgb(0x6D, 0x6D, 0x6D));
             nodeButtonSignBrush = new SolidBrush(Color.Black);
