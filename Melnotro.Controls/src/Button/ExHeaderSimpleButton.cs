@@ -50,13 +50,13 @@ namespace Melnotro.Controls.Button
 			ButtonStyle = BorderStyles.Style3D;
 			Appearance.BorderColor = Color.Transparent;
 
-			MouseLeave += HanldeMouseLeave;
-			MouseEnter += HanldeMouseEnter;
+			MouseLeave += HandleMouseLeave;
+			MouseEnter += HandleMouseEnter;
 			Paint += Handle_Paint;
 
 			// Sets the inactive colors first so the appearance applied next matches the state
 			// before any mouse event arrives.
-			UpdateColors(isActivaState: false);
+			UpdateColors(isActiveState: false);
 			UpdateAppearance();
 		}
 
@@ -65,9 +65,9 @@ namespace Melnotro.Controls.Button
 			return new ExHeaderSimpleButtonViewInfo(this);
 		}
 
-		private void UpdateColors(bool isActivaState)
+		private void UpdateColors(bool isActiveState)
 		{
-			if (isActivaState)
+			if (isActiveState)
 			{
 				targetBorderLineColor = ActiveBorderLineColor;
 				targetBorderArcColor = ActiveBorderArcColor;
@@ -96,14 +96,14 @@ namespace Melnotro.Controls.Button
 		/// Mouse handlers only pick target colors; they are applied to Appearance on the next
 		/// paint, so nothing changes until the control repaints.
 		/// </summary>
-		private void HanldeMouseEnter(object sender, System.EventArgs e)
+		private void HandleMouseEnter(object sender, System.EventArgs e)
 		{
-			UpdateColors(isActivaState: true);
+			UpdateColors(isActiveState: true);
 		}
 
-		private void HanldeMouseLeave(object sender, System.EventArgs e)
+		private void HandleMouseLeave(object sender, System.EventArgs e)
 		{
-			UpdateColors(isActivaState: false);
+			UpdateColors(isActiveState: false);
 		}
 
 		/// <summary>

@@ -94,28 +94,28 @@ namespace Melnotro.Controls.ColumnSettings
 				var column = new ColumnPresenter();
 				if (colObj is GridColumn)
 				{
-					var tmp = colObj as GridColumn;
-					column.Visible = tmp.Visible;
-					column.Caption = tmp.Caption;
-					column.VisibleIndex = tmp.VisibleIndex;
-					column.Column = tmp;
+					var gridColumn = colObj as GridColumn;
+					column.Visible = gridColumn.Visible;
+					column.Caption = gridColumn.Caption;
+					column.VisibleIndex = gridColumn.VisibleIndex;
+					column.Column = gridColumn;
 				}
 				if (colObj is TreeListColumn)
 				{
-					var tmp = colObj as TreeListColumn;
-					var caption = tmp.Caption;
+					var treeListColumn = colObj as TreeListColumn;
+					var caption = treeListColumn.Caption;
 					// Tree list columns without a caption fall back to CustomizationCaption; if
 					// both are empty the presenter is added with default values and no column.
 					if (string.IsNullOrEmpty(caption))
 					{
-						caption = tmp.CustomizationCaption;
+						caption = treeListColumn.CustomizationCaption;
 					}
 					if (!string.IsNullOrEmpty(caption))
 					{
-						column.Visible = tmp.Visible;
+						column.Visible = treeListColumn.Visible;
 						column.Caption = caption;
-						column.VisibleIndex = tmp.VisibleIndex;
-						column.Column = tmp;
+						column.VisibleIndex = treeListColumn.VisibleIndex;
+						column.Column = treeListColumn;
 					}
 				}
 
@@ -134,13 +134,13 @@ namespace Melnotro.Controls.ColumnSettings
 				{
 					if (item.Column is GridColumn)
 					{
-						var tmp = item.Column as GridColumn;
-						tmp.VisibleIndex = item.VisibleIndex;
+						var gridColumn = item.Column as GridColumn;
+						gridColumn.VisibleIndex = item.VisibleIndex;
 					}
 					else if (item.Column is TreeListColumn)
 					{
-						var tmp = item.Column as TreeListColumn;
-						tmp.VisibleIndex = item.VisibleIndex;
+						var treeListColumn = item.Column as TreeListColumn;
+						treeListColumn.VisibleIndex = item.VisibleIndex;
 					}
 
 					// With a key name, the dialog bounds are written to the registry under the same

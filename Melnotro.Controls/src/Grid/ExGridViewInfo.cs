@@ -39,13 +39,13 @@ namespace Melnotro.Controls.Grid
 
                 // The real filter flag is saved first, because the next line overwrites it to
                 // force the button to draw as visible.
-                bool tmpFilter = filterArg.Filtered;
+                bool wasFiltered = filterArg.Filtered;
                 filterArg.Filtered = true;
                 info.Visible = true;
 
                 // Once every button reports Filtered, a column with an active filter is shown Hot
                 // so it still looks different from the others.
-                if (tmpFilter)
+                if (wasFiltered)
                     info.ElementInfo.State = ObjectState.Hot;
                 // Bounds are recomputed after the visibility change so the header layout matches
                 // what is drawn.

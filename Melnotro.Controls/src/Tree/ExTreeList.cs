@@ -125,14 +125,14 @@ namespace Melnotro.Controls.Tree
             float dpiScaleIndex = GetDpiScaleIndex();
 
             float nodeButtonSize = dpiScaleIndex * DefaultNodeButtonSize;
-            float nodeButtonWidth = dpiScaleIndex * DefaultNodeButtonSize;
+            float nodeButtonHeight = dpiScaleIndex * DefaultNodeButtonSize;
 
             // Above 1.5x the inset is EmptyTextPadding (6) rather than the pen width. At 96 dpi: 9
             // - 1 = 8 px box. At 144 dpi: 13.5 - 1 truncates to 12. At 192 dpi: 18 - 6 = 12.
             float nodeButtonPenWidth = dpiScaleIndex > 1.5 ? EmptyTextPadding : nodeButtonPen.Width;
 
             var width = (int)(nodeButtonSize - nodeButtonPenWidth);
-            var height = (int)(nodeButtonWidth - nodeButtonPenWidth);
+            var height = (int)(nodeButtonHeight - nodeButtonPenWidth);
 
             Rectangle nodeRect = new Rectangle(e.Bounds.X + (e.Bounds.Width - width) / 2,
                                                e.Bounds.Y + (e.Bounds.Height - height) / 2, width,

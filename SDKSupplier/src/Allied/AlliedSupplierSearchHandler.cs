@@ -94,10 +94,10 @@ namespace SDKSupplier.Allied
                 var startFind = (uint)Environment.TickCount;
 
                 // размер выборки
-                int corrertNodeLenght = productNodes.Count;
+                int productCount = productNodes.Count;
 
                 // если продуктов 0 то выходим
-                if (corrertNodeLenght == 0)
+                if (productCount == 0)
                 {
                     ReportNoSearchResult(argHandle);
                     return null;
@@ -107,15 +107,15 @@ namespace SDKSupplier.Allied
                 int sizeArray = argRecordCount;
 
                 // если запрошенное количество element в массиве + shift превышает размер выборки, то корректируем количество, для избежания исключений
-                if (argStartRecord + argRecordCount > corrertNodeLenght)
+                if (argStartRecord + argRecordCount > productCount)
                 {
                     // A start beyond the product count makes this negative, so the loop below runs
                     // zero times.
-                    sizeArray = corrertNodeLenght - argStartRecord;
+                    sizeArray = productCount - argStartRecord;
                 }
 
                 var statistik = new SCH.SupplierSearchStatistics(SupplierName);
-                statistik.SetState_RecordCount(corrertNodeLenght);
+                statistik.SetState_RecordCount(productCount);
                 statistik.SetState_SearchResultCount(sizeArray);
 
                 var mresult = new SCH.SupplierSearchResults();
@@ -167,11 +167,11 @@ namespace SDKSupplier.Allied
             using (var stream = httpRequest.GetRequestStream())
                 stream.Write(data, 0, data.Length);
             var httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-            Stream stream2 = httpResponse.GetResponseStream();
+            Stream responseStream = httpResponse.GetResponseStream();
             string resultString = string.Empty;
-            if (stream2 != null)
+            if (responseStream != null)
             {
-                using (var reader = new StreamReader(stream2))
+                using (var reader = new StreamReader(responseStream))
                     resultString = reader.ReadToEnd();
             }
 
