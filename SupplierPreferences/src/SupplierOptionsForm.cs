@@ -17,13 +17,11 @@ namespace SupplierPreferences
         public const uint WMAPP = 0x8000;
         public const uint CMSUPPLIEROPTIONSPAGEMAKEREADONLY = WMAPP + 414;
 
-        // Methods
         public SupplierOptionsForm()
         {
             this.InitializeComponent();
         }
 
-        // Properties
         public string Caption
         {
             get
@@ -48,7 +46,6 @@ namespace SupplierPreferences
             }
         }
 
-        // Methods
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == CMSUPPLIEROPTIONSPAGEMAKEREADONLY)
@@ -64,7 +61,6 @@ namespace SupplierPreferences
             SetReadOnlyImpl(argReadOnly);
         }
 
-        // Methods
         protected override void Dispose(bool disposing)
         {
             if (disposing && (this.components != null))
